@@ -1,0 +1,24 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LiHuaManager : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+        StartCoroutine(lifeTime());
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    IEnumerator lifeTime()
+    {
+        yield return new WaitForSeconds(2f);
+        Destroy(this.gameObject);
+    }
+}
