@@ -129,6 +129,36 @@ public class HookManager : MonoBehaviour
         mainCamera.GetComponent<Rigidbody2D>().velocity = Vector2.up * speed;
     }
 
+    // The menu's upgrade buttons, each with its cost; nothing happens when the total is short.
+    public void buyLength(int cost)
+    {
+        if (pay(cost))
+        {
+            length += addLength;
+            PlayerPrefs.SetInt("hookLength", length);
+        }
+    }
+
+    public void buyCount(int cost)
+    {
+        if (pay(cost))
+        {
+            maxCount += addCount;
+            PlayerPrefs.SetInt("hookCount", maxCount);
+            InGameManager.instance.flag = true;
+        }
+    }
+
+    private bool pay(int cost)
+    {
+        if (PlayerPrefs.GetInt("sumMoney") < cost)
+        {
+            return false;
+        }
+        ScoreManager.instance.useMoney(cost);
+        return true;
+    }
+
     public void getFishes(List<Transform> tList)
     {
         ScoreManager.instance.getMoney(tList);
