@@ -66,11 +66,10 @@ public class Scene
         text("Text_offlineMoney", offline, "");
         button("offline", offline, "x1", () => { ScoreManager.instance.addOfflineMoney(); GameManager.instance.backToMenu(); });
         button("offline2", offline, "x2", () => { ScoreManager.instance.addOfflineMoney2(); GameManager.instance.backToMenu(); });
-        var setting = button("setting", root, "settings", null);
+        var setting = button("setting", root, "settings", () => { foreach (Transform t in UIManager.instance.SettingBtn.transform) t.gameObject.SetActive(true); });
         setting.name = "SettingBtn";
         text("sound", setting, "sound").SetActive(false);
         text("music", setting, "music").SetActive(false);
-        buttons["setting"] = (setting, () => { foreach (Transform t in setting.transform) t.gameObject.SetActive(true); });
 
         var sm = make("ScoreManager", r).AddComponent<ScoreManager>();
         sm.textSumMoney = sumText;
