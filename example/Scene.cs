@@ -57,15 +57,15 @@ public class Scene
         show.transform.localScale = nice.transform.localScale = Vector3.zero;
         var collect = make("ScoreColletBtn", score.transform);
         collect.SetActive(false);
-        button("collect", collect, "x1", () => { ScoreManager.instance.addSumMoney(); GameManager.instance.backToMenu(); });
-        button("double", collect, "x2", () => { ScoreManager.instance.addSumMoney2(); GameManager.instance.backToMenu(); });
+        collectButton("collect", collect, "x1", () => ScoreManager.instance.addSumMoney());
+        collectButton("double", collect, "x2", () => ScoreManager.instance.addSumMoney2());
         var inGame = make("InGame", r);
         var inGameText = text("inGameText", inGame, "");
         var offline = make("OfflineGet", r);
         offline.SetActive(false);
         text("Text_offlineMoney", offline, "");
-        button("offline", offline, "x1", () => { ScoreManager.instance.addOfflineMoney(); GameManager.instance.backToMenu(); });
-        button("offline2", offline, "x2", () => { ScoreManager.instance.addOfflineMoney2(); GameManager.instance.backToMenu(); });
+        collectButton("offline", offline, "x1", () => ScoreManager.instance.addOfflineMoney());
+        collectButton("offline2", offline, "x2", () => ScoreManager.instance.addOfflineMoney2());
         var setting = button("setting", root, "settings", () => { foreach (Transform t in UIManager.instance.SettingBtn.transform) t.gameObject.SetActive(true); });
         setting.name = "SettingBtn";
         text("sound", setting, "sound").SetActive(false);
@@ -148,6 +148,10 @@ public class Scene
         buttons[name] = (go, click);
         return go;
     }
+
+    // A collect button: the money first, then back to the menu.
+    void collectButton(string name, GameObject parent, string label, Action money) =>
+        button(name, parent, label, () => { money(); GameManager.instance.backToMenu(); });
 
     static GameObject prefab<T>(string name, Transform parent) where T : MonoBehaviour, new()
     {
