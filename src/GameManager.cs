@@ -13,10 +13,6 @@ public class GameManager : MonoBehaviour
     void Awake()
     {
         instance = this;
-        if (!PlayerPrefs.HasKey("Time"))
-        {
-            saveTime();
-        }
     }
 
     void OnApplicationFocus(bool focus)

@@ -106,9 +106,9 @@ public class ScoreManager : MonoBehaviour {
     {
         int i = 0;
         sum = 0;
-        string pricetext = string.Empty;
         while (i < tList.Count)
         {
+            string pricetext = string.Empty;
             sum += tList[i].gameObject.GetComponent<FishManager>().getValue();
             textShowMoney.transform.localScale = Vector3.zero;
             textShowMoney.GetComponent<Text>().text = "+" + sum.ToString() + "分";

@@ -20,7 +20,7 @@ public class UIManager : MonoBehaviour {
 		setMenuUI();
 
 		GameManager.instance.timeSpan = System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-		GameManager.instance.lasttimeSpan = System.TimeSpan.Parse(PlayerPrefs.GetString("Time"));
+		GameManager.instance.lasttimeSpan = System.TimeSpan.Parse(PlayerPrefs.GetString("Time", GameManager.instance.timeSpan.ToString()));
 		GameManager.instance.timeOff = GameManager.instance.timeSpan - GameManager.instance.lasttimeSpan;
 		if (GameManager.instance.timeOff.TotalMinutes >= 1)
 		{
@@ -35,7 +35,7 @@ public class UIManager : MonoBehaviour {
 		if (focus)
 		{
 			GameManager.instance.timeSpan = System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-			GameManager.instance.lasttimeSpan = System.TimeSpan.Parse(PlayerPrefs.GetString("Time"));
+			GameManager.instance.lasttimeSpan = System.TimeSpan.Parse(PlayerPrefs.GetString("Time", GameManager.instance.timeSpan.ToString()));
 			GameManager.instance.timeOff = GameManager.instance.timeSpan - GameManager.instance.lasttimeSpan;
 			if (GameManager.instance.timeOff.TotalMinutes >= 1)
 			{

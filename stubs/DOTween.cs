@@ -16,7 +16,10 @@ namespace DG.Tweening
         internal Func<Action<float>> begin;
         Action<float> apply;
         Ease ease;
+        float delay;
         Action onStart, onComplete;
+
+        public Tweener SetDelay(float seconds) { delay = seconds; return this; }
 
         public Tweener SetEase(Ease e) { ease = e; return this; }
         public Tweener OnStart(Action action) { onStart = action; return this; }
@@ -27,6 +30,8 @@ namespace DG.Tweening
         {
             if (target.gameObject.dead)
                 return true;
+            if ((delay -= Time.deltaTime) > 0)
+                return false;
             if (apply == null)
             {
                 apply = begin();

@@ -318,7 +318,7 @@ namespace UnityEngine
             : new Dictionary<string, string>();
 
         public static bool HasKey(string key) => data.ContainsKey(key);
-        public static string GetString(string key) => data.TryGetValue(key, out var v) ? v : "";
+        public static string GetString(string key, string defaultValue = "") => data.TryGetValue(key, out var v) ? v : defaultValue;
         public static int GetInt(string key) => HasKey(key) ? int.Parse(data[key]) : 0;
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
 

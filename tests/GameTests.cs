@@ -62,7 +62,10 @@ public class GameTests
     public void startShowsMenuSavedTotalAndCounter()
     {
         PlayerPrefs.SetInt("sumMoney", 70);
+        var log = new StringWriter();
+        Console.SetOut(log);
         start();
+        Assert.Empty(log.ToString());
         Assert.Contains("textSumMoney: 积分:70", screen);
         Assert.Equal("0 / 3", InGameManager.instance.inGameText.text);
     }
