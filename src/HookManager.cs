@@ -205,7 +205,7 @@ public class HookManager : MonoBehaviour
             priceList.Add(trans.gameObject.GetComponent<FishManager>().getValue());
         }
 
-        transform.DOMove(new Vector3(0, 0, 0), 3f).SetEase(styleUp).OnComplete(() =>
+        transform.DOMove(Vector3.zero, 3f).SetEase(styleUp).OnComplete(() =>
         {
         			shuaiganAction.instance.ShuaiGan();
         			InGameManager.instance.flag = true;

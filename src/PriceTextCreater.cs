@@ -28,7 +28,7 @@ public class PriceTextCreater : MonoBehaviour
 
         go.transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.25f);
         go.transform.DOJump(go.transform.position, 0.5f, 1, 0.5f, false);
-        go.transform.DOScale(new Vector3(1f, 1f, 1f), 0.25f).SetDelay(0.25f);
+        go.transform.DOScale(Vector3.one, 0.25f).SetDelay(0.25f);
     }
 
     public void creatPriceTextGet(string text)

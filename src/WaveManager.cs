@@ -9,7 +9,7 @@ public class WaveManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		this.transform.position += new Vector3(-1, 0, 0) * 0.1f * Time.deltaTime;
+		this.transform.position += Vector3.left * 0.1f * Time.deltaTime;
 		if (this.transform.position.x < -9.42f)
 		{
 			this.transform.position = new Vector3(9.42f, this.transform.position.y, this.transform.position.z);
