@@ -90,8 +90,7 @@ public class FishManager : MonoBehaviour
         if (collision.gameObject.CompareTag("Hook"))
         {
             // This includes nested children, so a "light" object at any depth goes out.
-            Transform[] tt = GetComponentsInChildren<Transform>();
-            foreach (Transform t in tt)
+            foreach (Transform t in GetComponentsInChildren<Transform>())
             {
                 if (t.gameObject.name.Equals("light"))
                     t.gameObject.SetActive(false);

@@ -28,8 +28,8 @@ public class HookManager : MonoBehaviour
 
     private List<Transform> fishes = new List<Transform>();
 
-    private DG.Tweening.Ease styleDown = DG.Tweening.Ease.InOutCubic;
-    private DG.Tweening.Ease styleUp = DG.Tweening.Ease.InCubic;
+    private Ease styleDown = Ease.InOutCubic;
+    private Ease styleUp = Ease.InCubic;
 
 
     void Awake()
@@ -195,14 +195,12 @@ public class HookManager : MonoBehaviour
     public void UpHookGetFishes()
     {
         canMove = false;
-        List<int> priceList = new List<int>();
         GetComponent<Collider2D>().enabled = false;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         mainCamera.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         foreach (Transform trans in fishes)
         {
             trans.SetParent(transform);
-            priceList.Add(trans.gameObject.GetComponent<FishManager>().getValue());
         }
 
         transform.DOMove(Vector3.zero, 3f).SetEase(styleUp).OnComplete(() =>
@@ -215,7 +213,7 @@ public class HookManager : MonoBehaviour
         				t.gameObject.GetComponent<HingeJoint2D>().enabled = false;
         				t.gameObject.GetComponent<Rigidbody2D>().gravityScale = 1f;
         				t.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(Random.Range(-0.15f, 0.15f), 1) * 10;
-        				t.DOScale(Vector3.zero, 1.7f).SetEase(DG.Tweening.Ease.InExpo).OnComplete(() =>
+        				t.DOScale(Vector3.zero, 1.7f).SetEase(Ease.InExpo).OnComplete(() =>
         				   {
         				   });
         			}

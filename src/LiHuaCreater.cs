@@ -19,9 +19,7 @@ public class LiHuaCreater : MonoBehaviour
 
     public void creatLiHua()
     {
-        float x = 0;
-        float y = 3.4f;
-        GameObject go = GameObject.Instantiate(lihua, new Vector3(x, y, 0), Quaternion.identity);
+        GameObject go = GameObject.Instantiate(lihua, new Vector3(0, 3.4f, 0), Quaternion.identity);
         go.transform.SetParent(this.parent);
     }
 }

@@ -19,7 +19,7 @@ public class ScoreManager : MonoBehaviour {
 	void Awake () {
 		instance = this;
 		sumMoney = PlayerPrefs.GetInt ("sumMoney");
-		textSumMoney.gameObject.GetComponent<TextMesh>().text = "积分:" + sumMoney.ToString();
+		textSumMoney.GetComponent<TextMesh>().text = "积分:" + sumMoney.ToString();
 	}
 
 	// Update is called once per frame
@@ -81,10 +81,10 @@ public class ScoreManager : MonoBehaviour {
         }
         for (int i = x; i <= y - z; i = i + z)
         {
-            textSumMoney.gameObject.GetComponent<TextMesh>().text = "积分:" + i.ToString();
+            textSumMoney.GetComponent<TextMesh>().text = "积分:" + i.ToString();
             yield return new WaitForEndOfFrame();
         }
-        textSumMoney.gameObject.GetComponent<TextMesh>().text = "积分:" + y.ToString();
+        textSumMoney.GetComponent<TextMesh>().text = "积分:" + y.ToString();
     }
 
     IEnumerator subMoney(int x, int y)
@@ -96,10 +96,10 @@ public class ScoreManager : MonoBehaviour {
         }
         for (int i = x; i >= y + z; i = i - z)
         {
-            textSumMoney.gameObject.GetComponent<TextMesh>().text = "积分:" + i.ToString();
+            textSumMoney.GetComponent<TextMesh>().text = "积分:" + i.ToString();
             yield return new WaitForEndOfFrame();
         }
-        textSumMoney.gameObject.GetComponent<TextMesh>().text = "积分:" + y.ToString();
+        textSumMoney.GetComponent<TextMesh>().text = "积分:" + y.ToString();
     }
 
     IEnumerator showMoney(List<Transform> tList)

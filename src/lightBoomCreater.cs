@@ -21,6 +21,6 @@ public class lightBoomCreater : MonoBehaviour
 
     public void creatLightBoom(Vector3 v)
     {
-        GameObject go = GameObject.Instantiate(lightBoom, v, Quaternion.identity);
+        GameObject.Instantiate(lightBoom, v, Quaternion.identity);
     }
 }
