@@ -145,7 +145,7 @@ public class HookManager : MonoBehaviour
         {
             maxCount += addCount;
             PlayerPrefs.SetInt("hookCount", maxCount);
-            InGameManager.instance.flag = true;
+            InGameManager.instance.resetDisplay = true;
         }
     }
 
@@ -166,7 +166,7 @@ public class HookManager : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        string pricetext = string.Empty;
+        string rarityText = string.Empty;
         if (collision.gameObject.CompareTag("Fish"))
         {
             currentCount++;
@@ -175,14 +175,14 @@ public class HookManager : MonoBehaviour
 
             if (collision.gameObject.GetComponent<FishManager>().isRate)
             {
-                pricetext = "Rare!";
+                rarityText = "Rare!";
             }
             if (collision.gameObject.GetComponent<FishManager>().isGolden)
             {
-                pricetext = "Golden!";
+                rarityText = "Golden!";
                 lightBoomCreater.instance.creatLightBoom(this.transform.position);
             }
-            PriceTextCreater.instance.creatPriceText(this.transform.position, "+" + collision.gameObject.GetComponent<FishManager>().getValue() + " " + pricetext);
+            PriceTextCreater.instance.creatPriceText(this.transform.position, "+" + collision.gameObject.GetComponent<FishManager>().getValue() + " " + rarityText);
 
             if (currentCount == maxCount)
             {
@@ -206,7 +206,7 @@ public class HookManager : MonoBehaviour
         transform.DOMove(Vector3.zero, 3f).SetEase(styleUp).OnComplete(() =>
         {
         			shuaiganAction.instance.ShuaiGan();
-        			InGameManager.instance.flag = true;
+        			InGameManager.instance.resetDisplay = true;
         			UIManager.instance.setScoreUI();
         			foreach (Transform t in fishes)
         			{

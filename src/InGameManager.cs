@@ -10,7 +10,7 @@ public class InGameManager : MonoBehaviour
 {
     public static InGameManager instance;
     public Text inGameText;
-    public bool flag = true;
+    public bool resetDisplay = true;
 
     // Start is called before the first frame update
     void Start()
@@ -22,10 +22,10 @@ public class InGameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Setting flag back to true makes the next frame reset the display to zero over maxCount.
-        if (flag) {
+        // Setting resetDisplay back to true makes the next frame reset the display to zero over maxCount.
+        if (resetDisplay) {
             inGameText.text = 0 + " / " + HookManager.instance.maxCount;
-            flag = false;
+            resetDisplay = false;
         }
     }
 

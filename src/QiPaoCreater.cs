@@ -26,8 +26,8 @@ public class QiPaoCreater : MonoBehaviour
         {
             float x = Random.Range(-3f, 3f);
             float y = Random.Range(-40f, -400f);
-            GameObject goY = GameObject.Instantiate(qipao, new Vector3(x, y, 0), Quaternion.identity);
-            goY.transform.SetParent(parent);
+            GameObject go = GameObject.Instantiate(qipao, new Vector3(x, y, 0), Quaternion.identity);
+            go.transform.SetParent(parent);
             yield return new WaitForSeconds(0.02f);
         }
     }

@@ -108,22 +108,22 @@ public class ScoreManager : MonoBehaviour {
         sum = 0;
         while (i < tList.Count)
         {
-            string pricetext = string.Empty;
+            string rarityText = string.Empty;
             sum += tList[i].gameObject.GetComponent<FishManager>().getValue();
             textShowMoney.transform.localScale = Vector3.zero;
             textShowMoney.GetComponent<Text>().text = "+" + sum.ToString() + "分";
             if (tList[i].gameObject.GetComponent<FishManager>().isRate)
             {
-                pricetext = "Rare!";
+                rarityText = "Rare!";
             }
             if (tList[i].gameObject.GetComponent<FishManager>().isGolden)
             {
-                pricetext = "Golden!";
+                rarityText = "Golden!";
             }
 
             int index = i;
             textShowMoney.transform.DOScale(Vector3.one, 0.1f).SetEase(Ease.OutBack).OnStart(() => {
-                PriceTextCreater.instance.creatPriceTextGet("+" + tList[index].gameObject.GetComponent<FishManager>().getValue() + " " + pricetext);
+                PriceTextCreater.instance.creatPriceTextGet("+" + tList[index].gameObject.GetComponent<FishManager>().getValue() + " " + rarityText);
                 if (tList[index].gameObject.GetComponent<FishManager>().isRate || tList[index].gameObject.GetComponent<FishManager>().isGolden)
                 {
                     LiHuaCreater.instance.creatLiHua();
