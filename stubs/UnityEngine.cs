@@ -114,7 +114,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !dead && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -318,9 +317,8 @@ namespace UnityEngine
             ? File.ReadAllLines(file).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1])
             : new Dictionary<string, string>();
 
-        public static bool HasKey(string key) => data.ContainsKey(key);
         public static string GetString(string key, string defaultValue = "") => data.TryGetValue(key, out var v) ? v : defaultValue;
-        public static int GetInt(string key) => HasKey(key) ? int.Parse(data[key]) : 0;
+        public static int GetInt(string key) => data.TryGetValue(key, out var v) ? int.Parse(v) : 0;
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
 
         public static void SetString(string key, string value)
